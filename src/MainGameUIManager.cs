@@ -86,6 +86,7 @@ public class MainGameUIManager : MonoBehaviour
 
     public void ReplayClicked()
     {
+        Time.timeScale = 1;
         Application.LoadLevel(1);
     }
 
@@ -93,6 +94,7 @@ public class MainGameUIManager : MonoBehaviour
     {
         GameObject.Find("MusicManager").GetComponent<MusicManager>().resumeMusic();
         GameObject.Find("CrossPromotion").GetComponent<CrossPromotion>().showCPIcon();
+        Time.timeScale = 1;
 
         Application.LoadLevel(0);
     }
