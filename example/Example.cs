@@ -135,7 +135,7 @@ public static class Example
             Make("ExcavatorSpawnPoint", level).transform.localPosition = new Vector3(20 * n, 0, 60);
             GameObject checkpoints = Make("Checkpoints", level);
             for (int k = 1; k <= 3; k++)
-                Make("Checkpoint" + k, checkpoints, k == 1).transform.localPosition = new Vector3(20 * n + 10 * k, 0, 10 + 15 * k);
+                Make("Checkpoint" + k, checkpoints, k == 1).transform.localPosition = new Vector3(20 * n + 10 * k, 0, 10 + 10 * k * k);
         }
         logic.loadedBricks = Make("LoadedBricks");
         logic.brickPile1 = Make("BrickPile1", null, false);

@@ -8,7 +8,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 
 public static class PromoServer
 {
@@ -19,23 +18,39 @@ public static class PromoServer
         Thread.Sleep(Timeout.Infinite);
     }
 
-    /// <summary>Listens on 127.0.0.1:port (0 takes a free port) and serves each connection in the background.</summary>
+    /// <summary>Listens on 127.0.0.1:port (0 takes a free port) and serves one connection at a time on a thread of its own until stopped.</summary>
     public static TcpListener Start(int port)
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
-        Task.Run(async () =>
+        new Thread(() =>
         {
-            while (true)
+            try
             {
-                TcpClient client = await listener.AcceptTcpClientAsync();
-                _ = Task.Run(() => Serve(client));
+                while (true)
+                    Serve(listener.AcceptTcpClient());
             }
-        });
+            catch (SocketException)
+            {
+                // stopped
+            }
+        }) { IsBackground = true }.Start();
         return listener;
     }
 
     static void Serve(TcpClient client)
+    {
+        try
+        {
+            Answer(client);
+        }
+        catch (IOException)
+        {
+            // the client went away
+        }
+    }
+
+    static void Answer(TcpClient client)
     {
         using (client)
         using (NetworkStream stream = client.GetStream())
