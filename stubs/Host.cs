@@ -82,7 +82,7 @@ namespace UnityEngine
         public static GameObject Find(string path, bool activeOnly = false)
         {
             string[] names = path.Split('/');
-            foreach (GameObject candidate in All().ToList())
+            foreach (GameObject candidate in All())
             {
                 if (activeOnly && !candidate.activeInHierarchy)
                     continue;

@@ -510,6 +510,8 @@ namespace UnityEngine
                     bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
                     if (!response.IsSuccessStatusCode)
                         error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                    if (bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G')
+                        texture = new Texture2D(BigEndian(16), BigEndian(20));
                 }
             }
             catch (Exception e)
@@ -525,10 +527,7 @@ namespace UnityEngine
         public string data { get { return text; } }
 
         /// <summary>Width and height read from the PNG's header; null when the answer is no PNG.</summary>
-        public Texture2D texture
-        {
-            get { return bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G' ? new Texture2D(BigEndian(16), BigEndian(20)) : null; }
-        }
+        public Texture2D texture { get; }
 
         int BigEndian(int at)
         {

@@ -80,11 +80,10 @@ public class ScreenTests : Play
     public void TouchDemosSelectCubesAndMarkFingersOnEmptySpace()
     {
         Run("load Examples", "tap Layer8/Cube");
-        Renderer first = Find("Layer8/Cube").GetComponent<Renderer>(), second = Find("Layer9/Cube").GetComponent<Renderer>();
-        Assert.Equal(Color.red, first.material.color);
+        Assert.Equal(Color.red, ColorOf("Layer8/Cube"));
         Run("tap Layer9/Cube");
-        Assert.Equal(Color.red, second.material.color);
-        Assert.Equal(new Color(60F / 255F, 143F / 255F, 201F / 255F), first.material.color);
+        Assert.Equal(Color.red, ColorOf("Layer9/Cube"));
+        Assert.Equal(new Color(60F / 255F, 143F / 255F, 201F / 255F), ColorOf("Layer8/Cube"));
 
         Run("touch 1 3 4");
         Assert.Equal("(3, 4, 5)", Find("FingerMarker(Clone)").transform.position.ToString());
@@ -101,13 +100,18 @@ public class ScreenTests : Play
     public void TogglesSwitchPickingOffAndOn()
     {
         Run("load Examples", "call TouchManager SetAutoSelect false", "tap Layer8/Cube");
-        Assert.NotEqual(Color.red, Find("Layer8/Cube").GetComponent<Renderer>().material.color);
+        Assert.NotEqual(Color.red, ColorOf("Layer8/Cube"));
         Run("call TouchManager SetAutoSelect true", "call TouchManager Layer1 false", "call TouchManager Layer3 false", "tap Layer8/Cube", "tap Layer10/Cube");
-        Assert.NotEqual(Color.red, Find("Layer8/Cube").GetComponent<Renderer>().material.color);
-        Assert.NotEqual(Color.red, Find("Layer10/Cube").GetComponent<Renderer>().material.color);
+        Assert.NotEqual(Color.red, ColorOf("Layer8/Cube"));
+        Assert.NotEqual(Color.red, ColorOf("Layer10/Cube"));
         Run("tap Layer9/Cube");
-        Assert.Equal(Color.red, Find("Layer9/Cube").GetComponent<Renderer>().material.color);
+        Assert.Equal(Color.red, ColorOf("Layer9/Cube"));
         Run("call TouchManager Layer1 true", "tap Layer8/Cube");
-        Assert.Equal(Color.red, Find("Layer8/Cube").GetComponent<Renderer>().material.color);
+        Assert.Equal(Color.red, ColorOf("Layer8/Cube"));
+    }
+
+    static Color ColorOf(string cube)
+    {
+        return Find(cube).GetComponent<Renderer>().material.color;
     }
 }
