@@ -152,7 +152,7 @@ public class CrossPromotion : MonoBehaviour
 
 		string url = string.Empty;
 
-		url="http://www.promo-host.example/gData_android.php?curdate="+date+"&game_name="+gameName+"&device_id="+deviceId+"&device_model="+deviceModel+"&os_version="+osVersion+"&language="+language;
+		url="https://www.promo-host.example/gData_android.php?curdate="+Uri.EscapeDataString(date)+"&game_name="+Uri.EscapeDataString(gameName)+"&device_id="+Uri.EscapeDataString(deviceId)+"&device_model="+Uri.EscapeDataString(deviceModel)+"&os_version="+Uri.EscapeDataString(osVersion)+"&language="+Uri.EscapeDataString(language);
 
 		//replace 'space' with '%20' since 'space' is not allowed in URLs
 
@@ -197,6 +197,10 @@ public class CrossPromotion : MonoBehaviour
 		WWW www = new WWW(url);
 		
 		yield return www;
+
+		if (www.error != null) {
+			yield break;
+		}
 
 		imageAvailable = true;
 
@@ -280,7 +284,7 @@ public class CrossPromotion : MonoBehaviour
 		
 		string url = string.Empty;
 		
-		url="http://www.promo-host.example/gData_Ads.php?curdate="+date+"&platform="+platform+"&game_name="+gameName+"&device_id="+deviceId+"&device_model="+deviceModel+"&os_version="+osVersion+"&language="+language;
+		url="https://www.promo-host.example/gData_Ads.php?curdate="+Uri.EscapeDataString(date)+"&platform="+Uri.EscapeDataString(platform)+"&game_name="+Uri.EscapeDataString(gameName)+"&device_id="+Uri.EscapeDataString(deviceId)+"&device_model="+Uri.EscapeDataString(deviceModel)+"&os_version="+Uri.EscapeDataString(osVersion)+"&language="+Uri.EscapeDataString(language);
 		
 		string urlFinal=url.Replace(" ", "%20");
 		

@@ -10,6 +10,11 @@ public class CubeSelect : MonoBehaviour {
 		EasyTouch.On_SimpleTap += On_SimpleTap;
 	}
 	
+	// While the component is disabled unsubscribe to the finger events
+	void OnDisable(){
+		EasyTouch.On_SimpleTap -= On_SimpleTap;
+	}
+
 	// At the destruction of the touch unsubscribe to the finger events
 	void OnDestroy(){
 		EasyTouch.On_SimpleTap -= On_SimpleTap;

@@ -180,9 +180,9 @@ public class ExcavatorController : MonoBehaviour
 		//Hand Rotate Up
 		if (handRotateUp == true)
 		{
-            // Only angles of 75 or less let the hand rotate up. Above 75, including the wrapped
-            // range near 300, it does not move.
-            if (hand.transform.localEulerAngles.y > 75)
+            // Angles of 75 or less, and the wrapped range from the lower limit at 299 on, let the
+            // hand rotate up. Between 75 and 298 it does not move.
+            if (hand.transform.localEulerAngles.y > 75 && hand.transform.localEulerAngles.y < 298)
             {
                 return;
             }
@@ -287,8 +287,8 @@ public class ExcavatorController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only the flag of the selected part is set. If the selection changes while the button is
-	/// held, the old flag stays set because release clears only the newly selected part.
+	/// Only the flag of the selected part is set. Release clears the flags of every part, so a
+	/// selection changed while the button is held leaves no part turning.
 	/// </summary>
 	public void OnPointerDownTopArrow()
 	{
@@ -318,6 +318,7 @@ public class ExcavatorController : MonoBehaviour
 
 	public void OnPointerUpTopArrow()
 	{
+        rotateLeft = topArmRotateUp = bottomArmRotateUp = handRotateUp = false;
         if (cabClicked == true)
         {
             rotateLeft = false;
@@ -366,6 +367,7 @@ public class ExcavatorController : MonoBehaviour
 
 	public void OnPointerUpBottomArrow()
 	{
+        rotateRight = topArmRotateDown = bottomArmRotateDown = handRotateDown = false;
         if (cabClicked == true)
         {
             rotateRight = false;

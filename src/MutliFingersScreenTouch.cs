@@ -10,6 +10,11 @@ public class MutliFingersScreenTouch : MonoBehaviour {
 	}
 
 
+	// While the component is disabled unsubscribe to the finger events
+	void OnDisable(){
+		EasyTouch.On_TouchStart -= On_TouchStart;
+	}
+
 	// At the destruction of the touch unsubscribe to the finger events
 	void OnDestroy(){
 		EasyTouch.On_TouchStart -= On_TouchStart;

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 
 namespace UnityEngine
@@ -495,7 +496,8 @@ namespace UnityEngine
         public bool isDone { get { return true; } }
     }
 
-    /// <summary>A real HTTP GET, run to its end when the WWW is made. HttpClient takes the machine's proxy setting.</summary>
+    /// <summary>A real HTTP GET, run to its end when the WWW is made. HttpClient takes the machine's proxy setting;
+    /// where SSL_CERT_FILE names a PEM file, HTTPS trusts the roots in it alone, as OpenSSL does.</summary>
     public class WWW
     {
         readonly byte[] bytes = new byte[0];
@@ -504,7 +506,14 @@ namespace UnityEngine
         {
             try
             {
-                using (HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+                SocketsHttpHandler handler = new SocketsHttpHandler();
+                string roots = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
+                if (roots != null)
+                {
+                    handler.SslOptions.CertificateChainPolicy = new X509ChainPolicy { TrustMode = X509ChainTrustMode.CustomRootTrust, RevocationMode = X509RevocationMode.NoCheck };
+                    handler.SslOptions.CertificateChainPolicy.CustomTrustStore.ImportFromPemFile(roots);
+                }
+                using (HttpClient client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) })
                 using (HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult())
                 {
                     bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();

@@ -162,6 +162,11 @@ public class LevelTests : Play
         Assert.False(engine.enabled);
         Assert.Equal(358, AngleY("TopArm"), 3);
         Assert.Equal(0, Find("ExcavatorTop").transform.localEulerAngles.z);
+
+        Run("press HandButton", "call ExcavatorCanvas OnPointerDownBottomArrow", "frames 400", "call ExcavatorCanvas OnPointerUpBottomArrow");
+        Assert.Equal(299, AngleY("Hand"), 3);
+        Run("call ExcavatorCanvas OnPointerDownTopArrow", "frames 5");
+        Assert.Equal(300.2f, AngleY("Hand"), 3);
     }
 
     [Theory]

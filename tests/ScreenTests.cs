@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
@@ -43,6 +44,7 @@ public class ScreenTests : Play
         try
         {
             ProxyTo(((IPEndPoint)server.LocalEndpoint).Port);
+            Environment.SetEnvironmentVariable("SSL_CERT_FILE", PromoServer.RootFile(((IPEndPoint)server.LocalEndpoint).Port));
             Example.Start();
             Run("frames 3");
             Assert.True(Shown("CPImage"));
@@ -56,11 +58,12 @@ public class ScreenTests : Play
             Run("press CPDownload");
             Assert.False(Shown("CPInterstitial"));
             Assert.Contains("market://details?id=com.example.promotedgame\n", output.ToString());
-            Assert.Contains("gData_android.php curdate=", output.ToString());
-            Assert.Contains("gData_Ads.php curdate=", output.ToString());
+            Assert.Contains("https://www.promo-host.example/gData_android.php curdate=", output.ToString());
+            Assert.Contains("https://www.promo-host.example/gData_Ads.php curdate=", output.ToString());
         }
         finally
         {
+            Environment.SetEnvironmentVariable("SSL_CERT_FILE", null);
             server.Stop();
         }
     }
