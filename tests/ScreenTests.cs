@@ -41,10 +41,11 @@ public class ScreenTests : Play
     public void CrossPromotionShowsThePromotedGameAndOpensItsStorePage()
     {
         TcpListener server = PromoServer.Start(0);
+        int port = ((IPEndPoint)server.LocalEndpoint).Port;
         try
         {
-            ProxyTo(((IPEndPoint)server.LocalEndpoint).Port);
-            Environment.SetEnvironmentVariable("SSL_CERT_FILE", PromoServer.RootFile(((IPEndPoint)server.LocalEndpoint).Port));
+            ProxyTo(port);
+            Environment.SetEnvironmentVariable("SSL_CERT_FILE", PromoServer.RootFile(port));
             Example.Start();
             Run("frames 3");
             Assert.True(Shown("CPImage"));

@@ -19,8 +19,9 @@ public static class PromoServer
 {
     public static void Main(string[] args)
     {
-        Start(int.Parse(args[0]));
-        Console.WriteLine("promotion server on 127.0.0.1:" + args[0] + ", its root certificate in " + RootFile(int.Parse(args[0])));
+        int port = int.Parse(args[0]);
+        Start(port);
+        Console.WriteLine("promotion server on 127.0.0.1:" + port + ", its root certificate in " + RootFile(port));
         Thread.Sleep(Timeout.Infinite);
     }
 
