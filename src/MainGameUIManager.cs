@@ -1,4 +1,4 @@
-#region Import statemenrts
+#region Import statements
 
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,9 +17,9 @@ public class MainGameUIManager : MonoBehaviour
     public GameObject excavatorCamera;
 
     [HideInInspector]
-    public int i = 1;
+    public int truckCameraView = 1;
     [HideInInspector]
-    public int j = 1;
+    public int excavatorCameraView = 1;
 
     #region MonoBehaviour Functions
 
@@ -31,7 +31,7 @@ public class MainGameUIManager : MonoBehaviour
         // The label reads the time with GetInt while the timer uses GetFloat. For a stored value
         // of 125 the label shows 02:05.
         int minutes = Mathf.Abs(Mathf.FloorToInt(PlayerPrefs.GetInt("level" + PlayerPrefs.GetInt("levelSelected") + "Time") / 60));
-        int seconds = Mathf.Abs(Mathf.FloorToInt(PlayerPrefs.GetInt("level" + PlayerPrefs.GetInt("levelSelected") + "Time") % 60)); ;
+        int seconds = Mathf.Abs(Mathf.FloorToInt(PlayerPrefs.GetInt("level" + PlayerPrefs.GetInt("levelSelected") + "Time") % 60));
 
         string timeString = minutes.ToString("00") + ":" + seconds.ToString("00");
 
@@ -100,44 +100,45 @@ public class MainGameUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// i switches between a far camera preset (1 to 2) and a near one (2 to 1).
+    /// truckCameraView switches between a far camera preset (1 to 2) and a near one (2 to 1).
     /// </summary>
     public void TruckCameraClicked()
     {
-        if (i == 1)
+        if (truckCameraView == 1)
         {
-            i = 2;
+            truckCameraView = 2;
             mainCamera.GetComponent<RCCCarCamera>().distance = 23.49f;
             mainCamera.GetComponent<RCCCarCamera>().height = 6.3f;
         }
-        else if (i == 2)
+        else if (truckCameraView == 2)
         {
-            i = 1;
+            truckCameraView = 1;
             mainCamera.GetComponent<RCCCarCamera>().distance = 12.8f;
             mainCamera.GetComponent<RCCCarCamera>().height = 7.53f;
         }
     }
 
     /// <summary>
-    /// j steps through three fixed excavator views: 1, then 2, then 3, then back to 1.
+    /// excavatorCameraView steps through three fixed excavator views: 1, then 2, then 3, then back
+    /// to 1.
     /// </summary>
     public void ExcavatorCameraClicked()
     {
-        if (j == 1)
+        if (excavatorCameraView == 1)
         {
-            j = 2;
+            excavatorCameraView = 2;
             excavatorCamera.transform.localPosition = new Vector3(1.43f, 3.7f, -10.26f);
             excavatorCamera.transform.localEulerAngles = new Vector3(7.23f, 17.76f, 3.22f);
         }
-        else if (j == 2)
+        else if (excavatorCameraView == 2)
         {
-            j = 3;
+            excavatorCameraView = 3;
             excavatorCamera.transform.localPosition = new Vector3(-4.94f, 10.76f, 23.6f);
             excavatorCamera.transform.localEulerAngles = new Vector3(23.09f, 148.92f, 0);
         }
-        else if (j == 3)
+        else if (excavatorCameraView == 3)
         {
-            j = 1;
+            excavatorCameraView = 1;
             excavatorCamera.transform.localPosition = new Vector3(-11.84f, 7.98f, 0);
             excavatorCamera.transform.localEulerAngles = new Vector3(19.59f, 90, 0);
         }
