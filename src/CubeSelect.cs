@@ -27,7 +27,7 @@ public class CubeSelect : MonoBehaviour {
 	// Simple tap on object
 	void On_SimpleTap(Gesture gesture){
 		if (gesture.pickedObject!=null && gesture.pickedObject.name=="Cube" ){
-			ResteColor();
+			ResetColor();
 			
 			// Set the new selected cube
 			cube = gesture.pickedObject;
@@ -35,7 +35,7 @@ public class CubeSelect : MonoBehaviour {
 		}
 	}
 
-	void ResteColor(){
+	void ResetColor(){
 		if (cube!=null){
 			cube.GetComponent<Renderer>().material.color = new Color(60F/255F, 143F/255F, 201F/255F) ;	
 		}
