@@ -157,7 +157,7 @@ public class ExcavatorController : MonoBehaviour
 		//Hand Rotate Down
 		if (handRotateDown == true)
 		{
-            // Outside the 75 to 300 window, the hand is snapped back to 299. The inner test is
+            // Inside the 76 to 300 window, the hand is snapped back to 299. The inner test is
             // always true here, so the 75 branch never runs.
             if (hand.transform.localEulerAngles.y < 300 && hand.transform.localEulerAngles.y > 76)
             {
